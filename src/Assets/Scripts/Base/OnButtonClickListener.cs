@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface OnButtonClickListener {
+	void OnButtonClick(int buttonId);
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+
+public class DataLevel{	
+		
+	public int scoreTarget;
+	public int arrowCount;
+	
+	public float airSpeedMin;
+	public float airSpeedMax;
+	
+	public int targetType;
+	public float targetPosX;
+	public float targetPosY;
+	public float targetMoveSpeedX;
+	public int target9Count;
+	public int target10Count;
+	public int bullEyeCount;
+	public int missCount;
+	
+	public int mapType;
+	
+	public int coinReward;
+	public int scoreTargetMax;
+	public int arrowCountMax;
+	
+}

@@ -1,0 +1,93 @@
+using UnityEngine;
+
+public class OnSaleManager : MonoBehaviour, OnButtonClickListener {
+	public GameObject bow3d, buttonClose, buttonBuy, buttonEquip;
+	public UILabel textTimeLeft, textCoinCost;
+	public MenuScene menuScene;
+
+	private int coinCount;
+
+	private DialogDismissListener dialogDismissListener;
+
+	void Awake() {
+		dialogDismissListener = (DialogDismissListener) GetComponent(typeof(DialogDismissListener));
+		
+		GameHelper.InitButtonClickListener(buttonClose, 0, this);
+		GameHelper.InitButtonClickListener(buttonBuy, 1, this);
+		GameHelper.InitButtonClickListener(buttonEquip, 2, this);	
+		
+		coinCount = (Var.bowPrices[2] / 2);
+		textCoinCost.text = string.Empty + coinCount;
+	}
+	
+	void Update() {
+		long timeLeft = GameVar.GetTimeOnSaleLeft();
+		if(timeLeft < 0) {
+			Show(false);
+		} else {
+			textTimeLeft.text = Utils.FormatTimeLong(timeLeft);
+		}
+	}
+	
+	public void OnFinished() {
+		if(gameObject.active && !dialogDismissListener.IsDismissing()) {
+			bow3d.SetActiveRecursively(true);
+		}
+	}
+	
+	public void OnButtonClick(int buttonId) {
+		if(buttonId == 0) {
+			Show(false);
+		} else if(buttonId == 1) {
+			if(GameVar.GetUserCoins() < coinCount) {
+				Show(false);
+				menuScene.ShowPanel(MenuScene.PANEL_PURCHASE, true);
+			} else {
+				GameVar.ShoppingBuy(0, 2, coinCount);
+				GameVar.SetShopEquip(0, 2);
+				GameVar.SetEquipStatus(1, 4, 1);
+				if(GameVar.GetPartsStatus(0) < 1)
+					GameVar.SetEquipStatus(2, 0, 1);
+				GameVar.SetEquipStatus(2, 1, 1);
+				GameVar.SetEquipStatus(2, 2, 1);
+				
+				GameVar.SetOnSaleBuyCount(GameVar.GetOnSaleBuyCount() + 1);
+				ButtonEquipStatus();
+				menuScene.ShowButtonOnSale(false);
+			}
+		} else if(buttonId == 2) {
+			GameVar.SetShopEquip(0, 2);
+			ButtonEquipStatus();
+		}
+	}
+	
+	private void ButtonEquipStatus() {
+		Debug.Log("========= " + GameVar.GetBowsBuyStatus(2));
+		if(GameVar.GetBowsBuyStatus(2)) {
+			buttonEquip.SetActiveRecursively(true);
+			buttonBuy.SetActiveRecursively(false);
+			if(GameVar.GetBowEquipIndex() == 2) {
+				buttonEquip.GetComponent<UISprite>().spriteName = "btshopequipx";
+				buttonEquip.GetComponent<UIButton>().normalSprite = "btshopequipx";
+				buttonEquip.GetComponent<UIButton>().isEnabled = false;
+			} else {
+				buttonEquip.GetComponent<UISprite>().spriteName = "btshopequip";
+				buttonEquip.GetComponent<UIButton>().normalSprite = "btshopequip";
+				buttonEquip.GetComponent<UIButton>().isEnabled = true;
+			}
+		} else {
+			buttonEquip.SetActiveRecursively(false);
+			buttonBuy.SetActiveRecursively(true);
+		}
+	}
+	
+	public void Show(bool visible) {
+		if(visible) {
+			gameObject.SetActiveRecursively(true);
+			ButtonEquipStatus();
+		} else {
+			GameHelper.DismissDialog(gameObject);
+			bow3d.SetActiveRecursively(false);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Tags {
+	
+	public const string target = "Target";
+	public const string arrow = "Arrow";
+}
