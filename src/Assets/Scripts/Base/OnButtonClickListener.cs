@@ -1,5 +1,0 @@
-using UnityEngine;
-
-public interface OnButtonClickListener {
-	void OnButtonClick(int buttonId);
-}
