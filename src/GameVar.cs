@@ -219,11 +219,10 @@ public class GameVar {
 		if (bonusCount == -1 || products > bonusCount + 1) {
 			bonusCount = 0;
 			PlayerPrefs.SetInt("BonusCount", bonusCount);
-			PlayerPrefs.SetString("BonusTime", serverTimeMili.ToString());
+			PlayerPrefs.SetString("BonusTime", bonusTime = serverTimeMili.ToString());
 		} else if (products == bonusCount + 1) {
 			bonusCount++;
 			Platform.FlurryLogEvent(0 + bonusCount%31);//event id 0-30;
-			PlayerPrefs.SetString("BonusTime", serverTimeMili.ToString());
 			PlayerPrefs.SetInt("BonusCount", bonusCount);
 		}
 	}

@@ -1,15 +1,23 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static class Host {
 	static readonly Type[] statics = { typeof(GameVar), typeof(GameHelper), typeof(LevelLoader), typeof(GlobalDefine), typeof(MenuScene), typeof(LoadingScene), typeof(Platform), typeof(PlayerAnimation) };
 
+	static Dictionary<FieldInfo, object> initial;
+
 	public static void Reset() {
 		UnityHost.Reset();
 		PlayerPrefs.DeleteAll();
-		foreach (Type t in statics) {
-			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+		if (initial == null) {
+			initial = new Dictionary<FieldInfo, object>();
+			foreach (Type t in statics)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly) initial[f] = f.GetValue(null);
 		}
+		foreach (KeyValuePair<FieldInfo, object> p in initial) p.Key.SetValue(null, p.Value is Array ? ((Array)p.Value).Clone() : p.Value);
 		UnityEngine.Random.seed = 1;
 	}
 
