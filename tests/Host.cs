@@ -34,7 +34,9 @@ public static class Host {
 	}
 
 	public static GameObject Prefab(string name, params Type[] components) {
-		return UnityHost.Prefab(Go(name, null, components));
+		GameObject go = UnityHost.Prefab(Go(name, null, components));
+		go.active = true;
+		return go;
 	}
 
 	public static void Activate(params GameObject[] roots) {
