@@ -72,7 +72,7 @@ namespace UnityEngine {
 			if (from is Behaviour) ((Behaviour)to).enabledFlag = ((Behaviour)from).enabledFlag;
 			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized) f.SetValue(to, CloneValue(f.GetValue(from), map));
+					f.SetValue(to, CloneValue(f.GetValue(from), map));
 		}
 
 		static object CloneValue(object v, Dictionary<object, object> map) {
