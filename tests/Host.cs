@@ -8,7 +8,7 @@ public static class Host {
 		UnityHost.Reset();
 		PlayerPrefs.DeleteAll();
 		foreach (Type t in statics) {
-			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			if (t.TypeInitializer != null) ((Action)Activator.CreateInstance(typeof(Action), null, t.TypeInitializer.MethodHandle.GetFunctionPointer()))();
 		}
 		UnityEngine.Random.seed = 1;
 	}
@@ -26,7 +26,9 @@ public static class Host {
 	}
 
 	public static GameObject Prefab(string name, params Type[] components) {
-		return UnityHost.Prefab(Go(name, null, components));
+		GameObject go = UnityHost.Prefab(Go(name, null, components));
+		go.active = true;
+		return go;
 	}
 
 	public static void Activate(params GameObject[] roots) {
