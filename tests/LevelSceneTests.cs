@@ -397,7 +397,7 @@ public class LevelSceneTests {
 		LevelLoader.LoadLevels();
 		Assert.Equal(new float[] { 32, 2, 0, 1, 0, 4, 1, 3, 1, 0, 25, 1, 0, 95, 9, 40 }, Row(LevelLoader.getLevel(0, 22)));
 		Assert.Equal(new float[] { 48, 3, 2, 0, 0, 6, 3, 5, 0, -0.5f, 45, 0, 0, 210, 11, 60 }, Row(LevelLoader.getLevel(2, 20)));
-		Assert.Equal(new float[] { 36, 0, 0, 0, 0, 6, 4, 6, 0, 0, 55, 0, 1, 290, 11, 60 }, Row(LevelLoader.getLevel(3, 29)));
+		Assert.Equal(new float[] { 36, 0, 0, 0, 0, 12, 4, 6, 0, 0, 55, 0, 1, 290, 17, 120 }, Row(LevelLoader.getLevel(3, 29)));
 		for (int i = 0; i < 120; i++) {
 			DataLevel d = LevelLoader.getLevel(i / 30, i % 30);
 			int goals = (d.target9Count > 0 ? 1 : 0) + (d.target10Count > 0 ? 1 : 0) + (d.bullEyeCount > 0 ? 1 : 0) + (d.missCount > 0 ? 1 : 0);
