@@ -393,6 +393,7 @@ public class GameVar {
 			VSDifficultyLevel = VS_DIFFICULTY_MAX_LEVEL;
 		if (VSDifficultyLevel > VS_DIFFICULTY_MAX_LEVEL)
 			VSDifficultyLevel = VS_DIFFICULTY_MIN_LEVEL;
+		DifficultyLevelSave();
 		return VSDifficultyLevel;
 	}
 	

@@ -278,7 +278,7 @@ public class LevelSceneTests {
 		Assert.False(vs.textUnLock.gameObject.active || vs.spriteLock.active);
 		Host.Click(vs.buttonPlay);
 		Host.Frames(1);
-		Assert.Equal(new object[] { 0, 3, GameMode.Vs }, new object[] { Application.loadedLevel, GameHelper.NEXTSCENE, GameVar.gameMode });
+		Assert.Equal(new object[] { 0, 3, GameMode.Vs, 1 }, new object[] { Application.loadedLevel, GameHelper.NEXTSCENE, GameVar.gameMode, PlayerPrefs.GetInt("VSDifficultyLevel") });
 	}
 
 	[Fact]
