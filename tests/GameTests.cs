@@ -170,6 +170,11 @@ public class GameTests {
 		Assert.Equal("10", Shoot(Centre + Vector3.up));
 		Assert.Equal((0, 0), (GameVar.GetPartsStatus(1), PlayerPrefs.GetInt("BuyPart1")));
 		Assert.Equal("10", Shoot(Centre));
+		Assert.Equal(2, GameVar.GetArrowStatus(2));
+		Shoot(Centre);
+		Shoot(Centre);
+		Ends(2);
+		Assert.Equal((0, 0), (GameVar.GetArrowStatus(2), PlayerPrefs.GetInt("BuyArrow2")));
 	}
 
 	[Fact]

@@ -270,6 +270,10 @@ public class GameConroller : MonoBehaviour {
 			break;
 		}
 		
+		if (GameVar.GetArrowIndex() > 0) {
+			GameVar.SetArrowUsed(GameVar.GetArrowIndex());
+		}
+		
 		if (GameHelper.isTutorialFromHelpButton) {
 			GameHelper.NEXTSCENE = GameHelper.SCENE_MENU;
 		} else {
