@@ -9,23 +9,20 @@ namespace UnityEngine {
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale = 1;
-		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt) {
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += dt;
-			frameCount++;
 		}
 
 		internal static void Reset() {
 			deltaTime = time = realtimeSinceStartup = 0;
 			timeScale = 1;
-			frameCount = 0;
 		}
 	}
 
-	public enum KeyCode { None, Backspace, Escape, Return, Space }
+	public enum KeyCode { None, Backspace, Escape }
 
 	public static class Input {
 		public static bool multiTouchEnabled = true;
@@ -65,7 +62,6 @@ namespace UnityEngine {
 		internal static int pendingLevel = -1;
 		public static int loadedLevel { get; set; }
 		public static bool quitRequested { get; internal set; }
-		public static bool isLoadingLevel { get { return pendingLevel >= 0; } }
 
 		public static void LoadLevel(int index) { pendingLevel = index; }
 
@@ -94,7 +90,6 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
 	}
 
@@ -160,8 +155,6 @@ namespace UnityEngine {
 	public static class Debug {
 		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.Error.WriteLine(message); }
 	}
 
 	public static class GUI {

@@ -95,6 +95,5 @@ namespace UnityEngine {
 		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
 	}
 }

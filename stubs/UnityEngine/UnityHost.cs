@@ -90,7 +90,6 @@ namespace UnityEngine {
 			nextFrame.Clear();
 			endOfFrame.Clear();
 			Time.Reset();
-			Input.EndFrame();
 			Input.ReleaseMouse();
 			Input.EndFrame();
 			Application.pendingLevel = -1;
