@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -276,6 +277,9 @@ public class LevelSceneTests {
 		Assert.Equal("Easy", dm.difficultyText.text);
 		Assert.Equal("player1", vs.item1.transform.Find("Player").GetComponent<UITexture>().mainTexture.name);
 		Assert.False(vs.textUnLock.gameObject.active || vs.spriteLock.active);
+		Host.Click(ls.buttonShop);
+		Host.Click(ls.buttonBack);
+		Assert.Equal((0f, -100f), (vs.item0.transform.localPosition.x, vs.item1.transform.localPosition.x));
 		Host.Click(vs.buttonPlay);
 		Host.Frames(1);
 		Assert.Equal(new object[] { 0, 3, GameMode.Vs, 1 }, new object[] { Application.loadedLevel, GameHelper.NEXTSCENE, GameVar.gameMode, PlayerPrefs.GetInt("VSDifficultyLevel") });
@@ -394,7 +398,14 @@ public class LevelSceneTests {
 
 	[Fact]
 	public void LevelLoaderReadsLevelsChallengesAndOpponents() {
-		LevelLoader.LoadLevels();
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		(comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+		CultureInfo.CurrentCulture = comma;
+		try {
+			LevelLoader.LoadLevels();
+		} finally {
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		}
 		Assert.Equal(new float[] { 32, 2, 0, 1, 0, 4, 1, 3, 1, 0, 25, 1, 0, 95, 9, 40 }, Row(LevelLoader.getLevel(0, 22)));
 		Assert.Equal(new float[] { 48, 3, 2, 0, 0, 6, 3, 5, 0, -0.5f, 45, 0, 0, 210, 11, 60 }, Row(LevelLoader.getLevel(2, 20)));
 		Assert.Equal(new float[] { 36, 0, 0, 0, 0, 12, 4, 6, 0, 0, 55, 0, 1, 290, 17, 120 }, Row(LevelLoader.getLevel(3, 29)));

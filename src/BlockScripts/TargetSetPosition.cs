@@ -81,6 +81,7 @@ public class TargetSetPosition : MonoBehaviour {
 	public void InitPositions() {
 		if (GameVar.gameMode == GameMode.Reward) {
 			moveOffsetX = 0;
+			startXX = 0;
 			speedX = 0;
 			transform.position = new Vector3(0, transform.position.y, GameVar.dataLevel.targetPosY);
 			SetTargetDynamic(2);
@@ -93,11 +94,13 @@ public class TargetSetPosition : MonoBehaviour {
 			targetPositionZ = GameVar.dataLevel.targetPosY;
 			if (GameVar.dataLevel.targetType == 0) {
 				moveOffsetX = GameVar.dataLevel.targetPosX;
+				startXX = 0;
 				// Static target
 				transform.position = new Vector3(GameVar.dataLevel.targetPosX, transform.position.y,targetPositionZ);
 				SetTargetDynamic(0);
 			} else {
 				startXX = GameVar.dataLevel.targetPosX;
+				moveOffsetX = 0;
 				transform.position = new Vector3(startXX, transform.position.y,targetPositionZ);
 				SetTargetDynamic(1);
 			}

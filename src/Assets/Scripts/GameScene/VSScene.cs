@@ -110,8 +110,10 @@ public class VSScene : MonoBehaviour, OnButtonClickListener {
 		if(!show) {
 			Vector3 pos0 = item0.transform.localPosition;
 			pos0.Set(0, 57, item0.transform.position.z);
+			item0.transform.localPosition = pos0;
 			Vector3 pos1 = item1.transform.localPosition;
 			pos1.Set (-width, 57, item1.transform.position.z);
+			item1.transform.localPosition = pos1;
 			TweenPosition tw0 = (TweenPosition)item0.GetComponent<TweenPosition>();
 			TweenPosition tw1 = (TweenPosition)item1.GetComponent<TweenPosition>();
 			tw0.enabled = false;

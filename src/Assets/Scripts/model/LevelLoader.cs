@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class LevelLoader
@@ -80,12 +81,12 @@ public class LevelLoader
 			challengeLevel[i - 1] = new DataLevel();
 			challengeLevel[i - 1].scoreTarget = int.Parse(sv[i][1]);
 			challengeLevel[i - 1].arrowCount = int.Parse(sv[i][2]);
-			challengeLevel[i - 1].airSpeedMin = float.Parse(sv[i][3]);
-			challengeLevel[i - 1].airSpeedMax = float.Parse(sv[i][4]);
+			challengeLevel[i - 1].airSpeedMin = float.Parse(sv[i][3], CultureInfo.InvariantCulture);
+			challengeLevel[i - 1].airSpeedMax = float.Parse(sv[i][4], CultureInfo.InvariantCulture);
 			challengeLevel[i - 1].targetType = int.Parse(sv[i][5]);
-			challengeLevel[i - 1].targetPosX = float.Parse(sv[i][6]);
-			challengeLevel[i - 1].targetPosY = float.Parse(sv[i][7]);
-			challengeLevel[i - 1].targetMoveSpeedX = float.Parse(sv[i][8]);
+			challengeLevel[i - 1].targetPosX = float.Parse(sv[i][6], CultureInfo.InvariantCulture);
+			challengeLevel[i - 1].targetPosY = float.Parse(sv[i][7], CultureInfo.InvariantCulture);
+			challengeLevel[i - 1].targetMoveSpeedX = float.Parse(sv[i][8], CultureInfo.InvariantCulture);
 			challengeLevel[i - 1].mapType = int.Parse(sv[i][13]);
 			challengeLevel[i - 1].coinReward = int.Parse(sv[i][14]);
 
@@ -114,20 +115,20 @@ public class LevelLoader
 			
 			
 			int startIndex = 0;
-			VsMin[i - 1, startIndex] = float.Parse(svc[i][2]);
-			VsMax[i - 1,startIndex++] = float.Parse(svc[i][3]);
-			VsMin[i - 1,startIndex] = float.Parse(svc[i][4]);
-			VsMax[i - 1,startIndex++] = float.Parse(svc[i][5]);
-			VsMin[i - 1,startIndex] = float.Parse(svc[i][6]);
-			VsMax[i - 1,startIndex++] = float.Parse(svc[i][7]);
-			VsMin[i - 1,startIndex] = float.Parse(svc[i][8]);
-			VsMax[i - 1,startIndex++] = float.Parse(svc[i][9]);
-			VsMin[i - 1,startIndex] = float.Parse(svc[i][10]);
-			VsMax[i - 1,startIndex++] = float.Parse(svc[i][11]);
-			VsMin[i - 1,startIndex] = float.Parse(svc[i][12]);
-			VsMax[i - 1,startIndex++] = float.Parse(svc[i][13]);
-			VsMin[i - 1,startIndex] = float.Parse(svc[i][14]);
-			VsMax[i - 1,startIndex++] = float.Parse(svc[i][15]);
+			VsMin[i - 1, startIndex] = float.Parse(svc[i][2], CultureInfo.InvariantCulture);
+			VsMax[i - 1,startIndex++] = float.Parse(svc[i][3], CultureInfo.InvariantCulture);
+			VsMin[i - 1,startIndex] = float.Parse(svc[i][4], CultureInfo.InvariantCulture);
+			VsMax[i - 1,startIndex++] = float.Parse(svc[i][5], CultureInfo.InvariantCulture);
+			VsMin[i - 1,startIndex] = float.Parse(svc[i][6], CultureInfo.InvariantCulture);
+			VsMax[i - 1,startIndex++] = float.Parse(svc[i][7], CultureInfo.InvariantCulture);
+			VsMin[i - 1,startIndex] = float.Parse(svc[i][8], CultureInfo.InvariantCulture);
+			VsMax[i - 1,startIndex++] = float.Parse(svc[i][9], CultureInfo.InvariantCulture);
+			VsMin[i - 1,startIndex] = float.Parse(svc[i][10], CultureInfo.InvariantCulture);
+			VsMax[i - 1,startIndex++] = float.Parse(svc[i][11], CultureInfo.InvariantCulture);
+			VsMin[i - 1,startIndex] = float.Parse(svc[i][12], CultureInfo.InvariantCulture);
+			VsMax[i - 1,startIndex++] = float.Parse(svc[i][13], CultureInfo.InvariantCulture);
+			VsMin[i - 1,startIndex] = float.Parse(svc[i][14], CultureInfo.InvariantCulture);
+			VsMax[i - 1,startIndex++] = float.Parse(svc[i][15], CultureInfo.InvariantCulture);
 		}
 		
 		
@@ -161,12 +162,12 @@ public class LevelLoader
 			datas[levelBig,levelSmall].bullEyeCount = int.Parse(svb[i][4]);
 			datas[levelBig,levelSmall].missCount = int.Parse(svb[i][5]);
 			datas[levelBig,levelSmall].arrowCount = int.Parse(svb[i][6]);
-			datas[levelBig,levelSmall].airSpeedMin = float.Parse(svb[i][7]);
-			datas[levelBig,levelSmall].airSpeedMax = float.Parse(svb[i][8]);
+			datas[levelBig,levelSmall].airSpeedMin = float.Parse(svb[i][7], CultureInfo.InvariantCulture);
+			datas[levelBig,levelSmall].airSpeedMax = float.Parse(svb[i][8], CultureInfo.InvariantCulture);
 			datas[levelBig,levelSmall].targetType = int.Parse(svb[i][9]);
-			datas[levelBig,levelSmall].targetPosX = float.Parse(svb[i][10]);
-			datas[levelBig,levelSmall].targetPosY = float.Parse(svb[i][11]);
-			datas[levelBig,levelSmall].targetMoveSpeedX = float.Parse(svb[i][12]);
+			datas[levelBig,levelSmall].targetPosX = float.Parse(svb[i][10], CultureInfo.InvariantCulture);
+			datas[levelBig,levelSmall].targetPosY = float.Parse(svb[i][11], CultureInfo.InvariantCulture);
+			datas[levelBig,levelSmall].targetMoveSpeedX = float.Parse(svb[i][12], CultureInfo.InvariantCulture);
 			datas[levelBig,levelSmall].mapType = int.Parse(svb[i][13]);
 			datas[levelBig,levelSmall].coinReward = int.Parse(svb[i][14]);
 			datas[levelBig,levelSmall].arrowCountMax = int.Parse(svb[i][15]);
