@@ -158,7 +158,7 @@ public class PlayerAiming : MonoBehaviour
         if (use)
         {
             this.equipBowIndex = GameVar.GetBowEquipIndex() + 1;
-            int ratioIndex = equipBowIndex + 1;
+            int ratioIndex = equipBowIndex;
             this.aimTargetSpeed = (ratioIndex < 5 ? this.arrowAimSpeedRatio[ratioIndex] : 1.5f) * 10;
         }
     }
@@ -1000,6 +1000,7 @@ public class PlayerAiming : MonoBehaviour
             hasEquipStabilizer = false;
             GameVar.SetEquipStatus(2, 2, 0);
             equipBowIndex = GameVar.GetBowEquipIndex();
+            aimTargetSpeed = arrowAimSpeedRatio[equipBowIndex] * 10;
         }
         if (hasEquipNavigator)
         {

@@ -747,12 +747,15 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 		this.indexCharacter = indexCharacter;
 
 		GameObject changedObject = shopCharacterChanger.ChangeArrow(indexCharacter);
-		LoopAnimation loopAnimation = changedObject.GetComponent<LoopAnimation>();
-		loopAnimation.SetAnimationNames(
-			"zhanshiposs",
-			"zhanshihuxi");
 
 		if(changedObject != null){
+			LoopAnimation loopAnimation = changedObject.GetComponent<LoopAnimation>();
+			if (loopAnimation != null)
+			{
+				loopAnimation.SetAnimationNames(
+					"zhanshiposs",
+					"zhanshihuxi");
+			}
 			PlayerPartHider partHider = changedObject.GetComponent<PlayerPartHider>();
 			if (partHider != null)
 			{
