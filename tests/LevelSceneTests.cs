@@ -398,13 +398,13 @@ public class LevelSceneTests {
 
 	[Fact]
 	public void LevelLoaderReadsLevelsChallengesAndOpponents() {
-		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		CultureInfo before = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
 		(comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
 		CultureInfo.CurrentCulture = comma;
 		try {
 			LevelLoader.LoadLevels();
 		} finally {
-			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			CultureInfo.CurrentCulture = before;
 		}
 		Assert.Equal(new float[] { 32, 2, 0, 1, 0, 4, 1, 3, 1, 0, 25, 1, 0, 95, 9, 40 }, Row(LevelLoader.getLevel(0, 22)));
 		Assert.Equal(new float[] { 48, 3, 2, 0, 0, 6, 3, 5, 0, -0.5f, 45, 0, 0, 210, 11, 60 }, Row(LevelLoader.getLevel(2, 20)));
