@@ -194,13 +194,13 @@ public class GameVar {
 		long initMili = 0;
 		if (!long.TryParse(bonusTime, out initMili))
 			initMili = serverTimeMili;
-		long products = serverTimeMili/(XDAY) - initMili/(XDAY);
-		Debug.Log("days: " + initMili + "  " + serverTimeMili + "  " + products);
-		if (bonusCount == -1 || products > bonusCount + 1) {
+		long days = serverTimeMili/(XDAY) - initMili/(XDAY);
+		Debug.Log("days: " + initMili + "  " + serverTimeMili + "  " + days);
+		if (bonusCount == -1 || days > bonusCount + 1) {
 			return 0;
-		} else if (products == bonusCount + 1) {
+		} else if (days == bonusCount + 1) {
 			return bonusCount + 1;
-		} else if (products < bonusCount + 1) {
+		} else if (days < bonusCount + 1) {
 			return -1;
 		}
 		Debug.Log("get bonus day count: " + bonusCount);
@@ -214,13 +214,13 @@ public class GameVar {
 		long initMili = 0;
 		if (!long.TryParse(bonusTime, out initMili))
 			initMili = serverTimeMili;
-		long products = serverTimeMili/(XDAY) - initMili/(XDAY);
-		Debug.Log("days: " + initMili + "  " + serverTimeMili + "  " + products);
-		if (bonusCount == -1 || products > bonusCount + 1) {
+		long days = serverTimeMili/(XDAY) - initMili/(XDAY);
+		Debug.Log("days: " + initMili + "  " + serverTimeMili + "  " + days);
+		if (bonusCount == -1 || days > bonusCount + 1) {
 			bonusCount = 0;
 			PlayerPrefs.SetInt("BonusCount", bonusCount);
 			PlayerPrefs.SetString("BonusTime", bonusTime = serverTimeMili.ToString());
-		} else if (products == bonusCount + 1) {
+		} else if (days == bonusCount + 1) {
 			bonusCount++;
 			Platform.FlurryLogEvent(0 + bonusCount%31);//event id 0-30;
 			PlayerPrefs.SetInt("BonusCount", bonusCount);
@@ -411,7 +411,7 @@ public class GameVar {
 			PlayerPrefs.SetInt("StarCount" + (levelBig*100 + levelSmall), starCount);
 	}
 	
-	public static int GetLevelSmallStartCountTotal(int levelBig) {
+	public static int GetLevelSmallStarCountTotal(int levelBig) {
 		int ret = 0;
 		for (int j=0; j<30; j++)
 			ret += GetLevelSmallStarCount(levelBig, j);

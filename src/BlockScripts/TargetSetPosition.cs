@@ -42,7 +42,7 @@ public class TargetSetPosition : MonoBehaviour {
 				speedX = -speedX;
 				moveOffsetX = -moveMaxX;
 			}
-			transform.position = new Vector3(startXX + moveOffsetX, transform.position.y,transform.position.z);
+			transform.position = new Vector3(startX + moveOffsetX, transform.position.y,transform.position.z);
 			break;
 		case GameState.Dead:
 			shakeEffect.Act();
@@ -54,7 +54,7 @@ public class TargetSetPosition : MonoBehaviour {
 		return targetType;
 	}
 	
-	private float startXX;
+	private float startX;
 
 	private void SetTargetDynamic(int type) {
 		targetType = type;
@@ -81,7 +81,7 @@ public class TargetSetPosition : MonoBehaviour {
 	public void InitPositions() {
 		if (GameVar.gameMode == GameMode.Reward) {
 			moveOffsetX = 0;
-			startXX = 0;
+			startX = 0;
 			speedX = 0;
 			transform.position = new Vector3(0, transform.position.y, GameVar.dataLevel.targetPosY);
 			SetTargetDynamic(2);
@@ -94,14 +94,14 @@ public class TargetSetPosition : MonoBehaviour {
 			targetPositionZ = GameVar.dataLevel.targetPosY;
 			if (GameVar.dataLevel.targetType == 0) {
 				moveOffsetX = GameVar.dataLevel.targetPosX;
-				startXX = 0;
+				startX = 0;
 				// Static target
 				transform.position = new Vector3(GameVar.dataLevel.targetPosX, transform.position.y,targetPositionZ);
 				SetTargetDynamic(0);
 			} else {
-				startXX = GameVar.dataLevel.targetPosX;
+				startX = GameVar.dataLevel.targetPosX;
 				moveOffsetX = 0;
-				transform.position = new Vector3(startXX, transform.position.y,targetPositionZ);
+				transform.position = new Vector3(startX, transform.position.y,targetPositionZ);
 				SetTargetDynamic(1);
 			}
 		}

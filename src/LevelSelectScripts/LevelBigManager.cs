@@ -73,22 +73,22 @@ public class LevelBigManager : MonoBehaviour, OnItemClickerListener {
 		int itemWidth = parentWidget.width;
 		Debug.Log("level big manager width: "  + itemWidth + "  " + parentWidget.height);
 		
-		int lastSmallStartCount = 0;
+		int lastSmallStarCount = 0;
 		for (int i = 0; i < 4; i++) {
 			LevelBigData data = new LevelBigData();
 			data.levelIndex = i+1;
 			
 			// Calculate pass level of this level chapter.
 			data.passLevel = GameVar.GetLevelSmallUnlockCount(i);
-			data.starGet = GameVar.GetLevelSmallStartCountTotal(i);
+			data.starGet = GameVar.GetLevelSmallStarCountTotal(i);
 						
 			// The first level is unlocked by default.
-			if (i == 0 || lastSmallStartCount >= Var.LEVEL_PASS_STAR_COUNT[i] || GameVar.GetLevelBigLockStatus(i)){
+			if (i == 0 || lastSmallStarCount >= Var.LEVEL_PASS_STAR_COUNT[i] || GameVar.GetLevelBigLockStatus(i)){
 				data.locked = false;
 			} else {
 				data.locked = true;
 			}
-			lastSmallStartCount = data.starGet;
+			lastSmallStarCount = data.starGet;
 			
 			if (GameHelper.UNLOCKALL) {
 		    	data.locked = false;

@@ -485,10 +485,10 @@ public class PlayerAiming : MonoBehaviour
         isOpponentTurn = false;
         balloonCount = 9;
         Reset();
-        DestroyAndDestoryArrows();
+        DestroyArrows();
     }
 
-    public void DestroyAndDestoryArrows()
+    public void DestroyArrows()
     {
         foreach (GameObject item in arrows)
         {

@@ -6,14 +6,14 @@ public class EquipManager : MonoBehaviour {
 	public TweenAlpha actionText;
 	public UISprite[] progressSprite;
 	
-	private string[] spriteNames;
-	private int difficultyLevel = -1;
+	private string[] textNames;
+	private int selectedIndex = -1;
 	private float[] progressSpriteAmount1 = {0.5f, 0.6f, 0.7f, 0.9f, 1};
 	private float[] progressSpriteAmount2 = {0.5f, 0.6f, 0.7f, 0.9f, 1};
 	private float[] progressSpriteAmount3 = {0.5f, 0.6f, 0.7f, 0.9f, 1};
 	
 	public void SetTextNames(string[] names) {
-		spriteNames = names;
+		textNames = names;
 	}
 	
 	public void SetProgressSpriteAmount(float[] aa, float[] bb, float[] cc) {
@@ -24,7 +24,7 @@ public class EquipManager : MonoBehaviour {
 
 	public void SetIndex(int level) {
 		Debug.Log("set index!!!!" + level + "  " + progressSprite + " " + progressSpriteAmount1[0]);
-		difficultyLevel = level;
+		selectedIndex = level;
 		
 		for(int i = 0; i < sprites.Length; i++) {
 			sprites[i].spriteName = "difa";
@@ -55,7 +55,7 @@ public class EquipManager : MonoBehaviour {
 	}
 	
 	private void ChangeText() {
-		text.text = spriteNames[difficultyLevel];
+		text.text = textNames[selectedIndex];
 		actionText.from = 0;
 		actionText.to = 1;
 		actionText.duration = 0.2f;
