@@ -53,14 +53,14 @@ public class GameVar {
 		initiliazed = true;
 		isFirstOpen = PlayerPrefs.GetInt("firstOpen", 1) == 1;
 		if (isFirstOpen) {
-			timeOnSale = System.DateTime.Now.Ticks + 2L*24*3600*1000*10000;
+			timeOnSale = System.DateTime.Now.Ticks + 2*DAY;
 			PlayerPrefs.SetString("timeOnSale", timeOnSale.ToString());
 			PlayerPrefs.SetInt("firstOpen", 0);
 		} else {
 			try {
 				timeOnSale = long.Parse(PlayerPrefs.GetString("timeOnSale"));
 			} catch (System.Exception) {
-				timeOnSale = System.DateTime.Now.Ticks + 2L*24*3600*1000*10000; 
+				timeOnSale = System.DateTime.Now.Ticks + 2*DAY; 
 				PlayerPrefs.SetString("timeOnSale", timeOnSale.ToString());
 			}
 		}

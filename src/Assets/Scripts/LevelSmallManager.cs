@@ -8,7 +8,7 @@ public class LevelSmallManager : MonoBehaviour,OnItemClickerListener{
 	
 	public void OnEnable(){
 		for(int i = 0; i < transform.childCount; i++){
-			Destroy((transform.GetChild(i)).gameObject);
+			Destroy(transform.GetChild(i).gameObject);
 		}
 		
 		int unlockCount = GameVar.GetLevelSmallUnlockCount(GameVar.levelBig);

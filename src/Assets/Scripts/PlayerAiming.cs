@@ -158,8 +158,7 @@ public class PlayerAiming : MonoBehaviour
         if (use)
         {
             this.equipBowIndex = GameVar.GetBowEquipIndex() + 1;
-            int ratioIndex = equipBowIndex;
-            this.aimTargetSpeed = (ratioIndex < 5 ? this.arrowAimSpeedRatio[ratioIndex] : 1.5f) * 10;
+            this.aimTargetSpeed = (equipBowIndex < 5 ? this.arrowAimSpeedRatio[equipBowIndex] : 1.5f) * 10;
         }
     }
 
@@ -499,7 +498,7 @@ public class PlayerAiming : MonoBehaviour
 
     void CalculateVSTargetAngles(Vector3 targetAimPos)
     {
-        targetAimPos.x += opponentAirEffect * 0.061f * 1;
+        targetAimPos.x += opponentAirEffect * 0.061f;
 
         transform.localEulerAngles = new Vector3(0, 0, 0);
         Vector3 opponentAimScreen = mCamera.WorldToScreenPoint(targetAimPos);
@@ -916,10 +915,8 @@ public class PlayerAiming : MonoBehaviour
         }
         float distance = Vector3.Distance(targetTransform.position, aimPos);
 
-        int i;
-
         Debug.Log("result calc: " + distance);
-        for (i = 1; i < 11; i++)
+        for (int i = 1; i < 11; i++)
         {
             if (distance < 0.061f * i)
             {

@@ -70,13 +70,13 @@ public class MenuScene : MonoBehaviour, OnButtonClickListener {
 		Destroy(sceneCurrent);
 		sceneCurrentIndex = sceneCandidateIndex;
 		sceneCurrent = Instantiate(scenePrefabs[sceneCandidateIndex]) as GameObject;
-		EffectCloud effectCloud = (EffectCloud)sceneCurrent.transform.FindChild("sky").GetComponent(typeof(EffectCloud));
+		EffectCloud effectCloud = sceneCurrent.transform.FindChild("sky").GetComponent<EffectCloud>();
 		effectCloud.speed = 2;
 	}
 	
 	void OnEnable() {
 		GameObject arrow = arrowTypeChanger.ChangeArrow(GameVar.GetCharacterIndex());
-		LoopAnimation la = (LoopAnimation)arrow.GetComponent(typeof(LoopAnimation));
+		LoopAnimation la = arrow.GetComponent<LoopAnimation>();
 		la.SetAnimationNames("shejianposs", "huxi");
 		
 		MusicManager.GetInstance().SetMusicOn(GameVar.GetMusicOn());

@@ -10,7 +10,7 @@ public class OnSaleManager : MonoBehaviour, OnButtonClickListener {
 	private DialogDismissListener dialogDismissListener;
 
 	void Awake() {
-		dialogDismissListener = (DialogDismissListener) GetComponent(typeof(DialogDismissListener));
+		dialogDismissListener = GetComponent<DialogDismissListener>();
 		
 		GameHelper.InitButtonClickListener(buttonClose, 0, this);
 		GameHelper.InitButtonClickListener(buttonBuy, 1, this);

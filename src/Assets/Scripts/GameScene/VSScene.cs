@@ -114,33 +114,28 @@ public class VSScene : MonoBehaviour, OnButtonClickListener {
 			Vector3 pos1 = item1.transform.localPosition;
 			pos1.Set (-width, 57, item1.transform.position.z);
 			item1.transform.localPosition = pos1;
-			TweenPosition tw0 = (TweenPosition)item0.GetComponent<TweenPosition>();
-			TweenPosition tw1 = (TweenPosition)item1.GetComponent<TweenPosition>();
+			TweenPosition tw0 = item0.GetComponent<TweenPosition>();
+			TweenPosition tw1 = item1.GetComponent<TweenPosition>();
 			tw0.enabled = false;
 			tw1.enabled = false;
 
-			((UITexture)item0.transform.Find("Player").GetComponent<UITexture>()).mainTexture = (Texture2D)Resources.Load("player" + difficultyLast, typeof(Texture2D));
+			item0.transform.Find("Player").GetComponent<UITexture>().mainTexture = (Texture2D)Resources.Load("player" + difficultyLast, typeof(Texture2D));
 
 			return;
 		}
 		
-		Vector3 cPos0 = item0.transform.localPosition;
-		cPos0.Set(0, 57, item0.transform.position.z);
-		TweenPosition tw00 = (TweenPosition)item0.GetComponent<TweenPosition>();
+		TweenPosition tw00 = item0.GetComponent<TweenPosition>();
 		tw00.PlayForward();
 		tw00.ResetToBeginning();
 		tw00.enabled = true;
-		((UITexture)item0.transform.Find("Player").GetComponent<UITexture>()).mainTexture = (Texture2D)Resources.Load("player" + difficultyLast, typeof(Texture2D));
+		item0.transform.Find("Player").GetComponent<UITexture>().mainTexture = (Texture2D)Resources.Load("player" + difficultyLast, typeof(Texture2D));
 
 
-		Vector3 cPos1 = item1.transform.localPosition;
-		cPos1.Set(-width, 57, item1.transform.position.z);
-		TweenPosition tw10 = (TweenPosition)item1.GetComponent<TweenPosition>();
+		TweenPosition tw10 = item1.GetComponent<TweenPosition>();
 		tw10.PlayForward();
 		tw10.ResetToBeginning();
 		tw10.enabled = true;
-		Texture2D tex = (Texture2D)Resources.Load("player" + difficultyCurrent, typeof(Texture2D));
-		((UITexture)item1.transform.Find("Player").GetComponent<UITexture>()).mainTexture = tex;
+		item1.transform.Find("Player").GetComponent<UITexture>().mainTexture = (Texture2D)Resources.Load("player" + difficultyCurrent, typeof(Texture2D));
 		
 		Resources.UnloadUnusedAssets();
 	}

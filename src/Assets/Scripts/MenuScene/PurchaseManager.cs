@@ -14,18 +14,18 @@ public class PurchaseManager : MonoBehaviour, OnButtonClickListener {
 		for(int i = 0; i < buttonCoins.Length; i++) {
 			GameHelper.InitButtonClickListener(buttonCoins[i].transform.Find("Sprite").gameObject, i, this);
 
-			((UILabel)buttonCoins[i].transform.Find("Sprite/money").GetComponent<UILabel>()).text = Var.coinStrings[i];
+			buttonCoins[i].transform.Find("Sprite/money").GetComponent<UILabel>().text = Var.coinStrings[i];
 			
-			UISprite spriteCoin = (UISprite)(buttonCoins[i].transform.Find("coinS").GetComponent<UISprite>());
+			UISprite spriteCoin = buttonCoins[i].transform.Find("coinS").GetComponent<UISprite>();
 			spriteCoin.spriteName = "jinbi" + (i + 1);
 			spriteCoin.MakePixelPerfect();
 			
-			UILabel textDesp = (UILabel)(buttonCoins[i].transform.Find("desp").GetComponent<UILabel>());
+			UILabel textDesp = buttonCoins[i].transform.Find("desp").GetComponent<UILabel>();
 			textDesp.text = string.Empty + Var.coinDesp[i];
 			textDesp.MakePixelPerfect();
 			textDesp.transform.localPosition = new Vector3(20, textDesp.transform.localPosition.y, textDesp.transform.localPosition.z);
 			
-			((UILabel)buttonCoins[i].transform.Find("coin").GetComponent<UILabel>()).text = "X" + Var.coinCount[i];
+			buttonCoins[i].transform.Find("coin").GetComponent<UILabel>().text = "X" + Var.coinCount[i];
 			
 			if(i == 0) {
 				buttonCoins[i].transform.Find("adfree").gameObject.SetActiveRecursively(false);

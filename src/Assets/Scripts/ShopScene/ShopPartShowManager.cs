@@ -7,8 +7,8 @@ public class ShopPartShowManager : MonoBehaviour {
 	private float scale;
 	
 	void Awake() {
-		spritePart = (UITexture)(GetComponent<UITexture>());
-		tweenScale = (TweenScale)GetComponent<TweenScale>();
+		spritePart = GetComponent<UITexture>();
+		tweenScale = GetComponent<TweenScale>();
 		transform.localEulerAngles = new Vector3(0, 0, 38);
 		
 		scale = tweenScale.from.x;
@@ -18,8 +18,8 @@ public class ShopPartShowManager : MonoBehaviour {
 		if(index != 0) {
 			level = 0;
 		}
-		string path = "part" + index + "" + level;
-		Texture2D texture = (Texture2D) (Resources.Load(path, typeof(Texture2D)) as Texture2D);
+		string path = "part" + index + level;
+		Texture2D texture = Resources.Load(path, typeof(Texture2D)) as Texture2D;
 		spritePart.mainTexture = texture;
 		spritePart.MakePixelPerfect();
 		
