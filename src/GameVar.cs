@@ -12,13 +12,13 @@ public class GameVar {
 	private static int VS_DIFFICULTY_MAX_LEVEL = 4;
 	private static int userCoins = 0;
 	private static int VSDifficultyLevel = 0;
-	private static bool[] statusVS = new bool[5];
+	private static bool[] statusVS = new bool[Var.MAX_VS_LEVEL_COUNT];
 	private static int defaultBow = 0;
 	private static int defaultCharacter = 0;
-	private static int[] statusArrow = new int[5];//0:not got, 1 got, 2: got and in use now
-	private static int[] statusParts = new int[6];
-	private static bool[] statusBow = new bool[5];
-	private static bool[] statusCharacter = new bool[2];
+	private static int[] statusArrow = new int[Var.MAX_ARROWTYPE_COUNT];//0:not got, 1 got, 2: got and in use now
+	private static int[] statusParts = new int[Var.MAX_PARTS_COUNT];
+	private static bool[] statusBow = new bool[Var.MAX_BOWTYPE_COUNT];
+	private static bool[] statusCharacter = new bool[Var.MAX_CHARACTER_COUNT];
 	private static int OnSaleBuyCount = 0;
 	private static int bonusCount = 0;
 	private static string bonusTime = null;
@@ -34,11 +34,11 @@ public class GameVar {
 	public static float airSpeed = 0;
 	
 	public static long GetTimeOnSaleLeft() {
-		return (timeOnSale -  System.DateTime.Now.Ticks)/10000000;
+		return (timeOnSale -  System.DateTime.Now.Ticks)/TimeSpan.TicksPerSecond;
 	}
 	
 	public static bool GetVSStatus(int index) {
-		if (index < 0 || index >= 5)
+		if (index < 0 || index >= Var.MAX_VS_LEVEL_COUNT)
 			return false;
 		if (!initiliazed)
 			init();
@@ -71,7 +71,7 @@ public class GameVar {
 		bonusTime = PlayerPrefs.GetString("BonusTime", "" + System.DateTime.Now.Ticks/10000);
 		Debug.Log("bonus time: " + bonusTime);
 		
-		for (int j=0; j<5; j++)
+		for (int j=0; j<Var.MAX_VS_LEVEL_COUNT; j++)
 			statusVS[j] = PlayerPrefs.GetInt("VS" + j, 0) == 1;
 		OnSaleBuyCount = PlayerPrefs.GetInt("OnSaleBuyCount", 0);
 		isSoundOn = PlayerPrefs.GetInt("SoundOn", 1) == 1;
@@ -79,13 +79,13 @@ public class GameVar {
 		userCoins = PlayerPrefs.GetInt("UserCoins", 0);
 		VSDifficultyLevel = PlayerPrefs.GetInt("VSDifficultyLevel", 0);
 		
-		for (int j=0; j<5; j++)
+		for (int j=0; j<Var.MAX_BOWTYPE_COUNT; j++)
 			statusBow[j] = PlayerPrefs.GetInt("BuyBow" + j, 0) == 1;
-		for (int j=0; j<5; j++)
+		for (int j=0; j<Var.MAX_ARROWTYPE_COUNT; j++)
 			statusArrow[j] = PlayerPrefs.GetInt("BuyArrow" + j, 0);
-		for (int j=0; j<6; j++)
+		for (int j=0; j<Var.MAX_PARTS_COUNT; j++)
 			statusParts[j] = PlayerPrefs.GetInt("BuyPart" + j, 0);
-		for (int j=0; j<2; j++)
+		for (int j=0; j<Var.MAX_CHARACTER_COUNT; j++)
 			statusCharacter[j] = PlayerPrefs.GetInt("BuyCharacter" + j, 0) == 1;
 		
 		statusBow[0] = true;
@@ -93,7 +93,7 @@ public class GameVar {
 		statusCharacter[0] = true;
 		defaultBow = PlayerPrefs.GetInt("BowDefault", 0);
 		defaultCharacter = PlayerPrefs.GetInt("CharacterDefault", 0);
-		if (defaultBow > 0 && defaultBow < 5 && !statusBow[defaultBow])
+		if (defaultBow > 0 && defaultBow < Var.MAX_BOWTYPE_COUNT && !statusBow[defaultBow])
 			defaultBow = 0;
 	}
 	
@@ -110,7 +110,7 @@ public class GameVar {
 	}
 	
 	public static void SetVSStatus(int index) {
-		if (index < 0 || index >= 5)
+		if (index < 0 || index >= Var.MAX_VS_LEVEL_COUNT)
 			return;
 		if (!initiliazed)
 			init();
@@ -222,19 +222,19 @@ public class GameVar {
 			PlayerPrefs.SetString("BonusTime", bonusTime = serverTimeMili.ToString());
 		} else if (days == bonusCount + 1) {
 			bonusCount++;
-			Platform.FlurryLogEvent(0 + bonusCount%31);//event id 0-30;
+			Platform.FlurryLogEvent(Var.ENENT_DAILY_LOGIN + bonusCount%31);//event id 0-30;
 			PlayerPrefs.SetInt("BonusCount", bonusCount);
 		}
 	}
 	
 	public static void SetEquipStatus(int type, int equipIndex, int sta) { //type:0 bow; 1 arrow; 2 parts
 		if (type == 1) {//arrow
-			if (equipIndex < 0 || equipIndex >= 5)
+			if (equipIndex < 0 || equipIndex >= Var.MAX_ARROWTYPE_COUNT)
 				return;
 			statusArrow[equipIndex] = sta;
 			PlayerPrefs.SetInt("BuyArrow" + equipIndex, sta);
 		} else if (type == 2) {//parts
-			if (equipIndex < 0 || equipIndex >= 6)
+			if (equipIndex < 0 || equipIndex >= Var.MAX_PARTS_COUNT)
 				return;
 			statusParts[equipIndex] = sta;
 			PlayerPrefs.SetInt("BuyPart" + equipIndex, sta);
@@ -243,14 +243,14 @@ public class GameVar {
 	
 	public static void ShoppingBuy(int type, int index, int coins) { //type:0 bow; 1 arrow; 2 parts
 		if (type == 0) {
-			if (index < 0 || index >= 5) //only 5 bows
+			if (index < 0 || index >= Var.MAX_BOWTYPE_COUNT) //only 5 bows
 				return;
 			if (statusBow[index])
 				return;
 			statusBow[index] = true;
 			PlayerPrefs.SetInt("BuyBow" + index, 1);
 		} else if (type == 1) {
-			if (index < 0 || index >= 5) //only 5 arrows
+			if (index < 0 || index >= Var.MAX_ARROWTYPE_COUNT) //only 5 arrows
 				return;
 			if (coins > 0)
 				statusArrow[index] = 1;
@@ -258,7 +258,7 @@ public class GameVar {
 				statusArrow[index] = 2;
 			Debug.Log("---- status: " + statusArrow[index]);
 			if (statusArrow[index] >= 2) {
-				for (int j=0; j<5; j++) {
+				for (int j=0; j<Var.MAX_ARROWTYPE_COUNT; j++) {
 					if (j != index && statusArrow[j] == 2) {
 						statusArrow[j] = 1;
 						PlayerPrefs.SetInt("BuyArrow" + j, 1);
@@ -267,13 +267,13 @@ public class GameVar {
 			}	
 			PlayerPrefs.SetInt("BuyArrow" + index, statusArrow[index]);
 		} else if (type == 2) { 
-			if (index < 0 || index >= 6) //only 4 parts, but with 2 spacial part
+			if (index < 0 || index >= Var.MAX_PARTS_COUNT) //only 4 parts, but with 2 spacial part
 				return;
 			statusParts[index] ++;
 			PlayerPrefs.SetInt("BuyPart" + index, statusParts[index]);
 			if (statusParts[index] >= 2) {
-				if (index == 3 || index == 4 || index == 5) {
-					for (int j=3; j<6; j++) {
+				if (index == Var.EQUIP_PARTICLE_A_INDEX || index == Var.EQUIP_PARTICLE_B_INDEX || index == Var.EQUIP_PARTICLE_C_INDEX) {
+					for (int j=Var.EQUIP_PARTICLE_A_INDEX; j<Var.MAX_PARTS_COUNT; j++) {
 						if (j != index && statusParts[j] >= 2) {
 							statusParts[j] = 1;
 							PlayerPrefs.SetInt("BuyPart" + j, 1);
@@ -282,7 +282,7 @@ public class GameVar {
 				}
 			}
 		} else if (type == 3) {
-			if (index < 0 || index >= 2) //only 2 Characters
+			if (index < 0 || index >= Var.MAX_CHARACTER_COUNT) //only 2 Characters
 				return;
 			statusCharacter[index] = true;
 			PlayerPrefs.SetInt("BuyCharacter" + index, 1);
@@ -295,14 +295,14 @@ public class GameVar {
 	}
 	
 	public static void SetArrowUsed(int arrowIndex) {
-		if (arrowIndex < 0 || arrowIndex >= 5) //only 5 arrows
+		if (arrowIndex < 0 || arrowIndex >= Var.MAX_ARROWTYPE_COUNT) //only 5 arrows
 			return;
 		statusArrow[arrowIndex] = 0;
 		PlayerPrefs.SetInt("BuyArrow" + arrowIndex, 0);
 	}
 	
 	public static int GetArrowIndex() {
-		for (int j=0; j<5; j++) {
+		for (int j=0; j<Var.MAX_ARROWTYPE_COUNT; j++) {
 			if (statusArrow[j] >= 2)
 				return j;
 		}
@@ -310,7 +310,7 @@ public class GameVar {
 	}
 	
 	public static int GetParticleEquip() {
-		for (int j = 3; j<6; j++) {
+		for (int j = Var.EQUIP_PARTICLE_A_INDEX; j<Var.MAX_PARTS_COUNT; j++) {
 			if (statusParts[j] >= 2)
 				return j;
 		}
@@ -343,13 +343,13 @@ public class GameVar {
 	
 	public static int SetShopEquip(int type, int index) {
 		if (type == 0) {
-			if (index >= 0 && index < 5 && !statusBow[index])
+			if (index >= 0 && index < Var.MAX_BOWTYPE_COUNT && !statusBow[index])
 				return defaultBow;
 			defaultBow = index;
 			PlayerPrefs.SetInt("BowDefault", defaultBow);
 			return defaultBow;
 		} else if (type == 3) {
-			if (index >= 0 && index < 2 && !statusCharacter[index])
+			if (index >= 0 && index < Var.MAX_CHARACTER_COUNT && !statusCharacter[index])
 				return defaultCharacter;
 			defaultCharacter = index;
 			PlayerPrefs.SetInt("CharacterDefault", defaultCharacter);
@@ -413,7 +413,7 @@ public class GameVar {
 	
 	public static int GetLevelSmallStarCountTotal(int levelBig) {
 		int ret = 0;
-		for (int j=0; j<30; j++)
+		for (int j=0; j<Var.MAX_LEVEL_SMALL_COUNT; j++)
 			ret += GetLevelSmallStarCount(levelBig, j);
 		return ret;
 	}

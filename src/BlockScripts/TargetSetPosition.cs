@@ -59,13 +59,13 @@ public class TargetSetPosition : MonoBehaviour {
 	private void SetTargetDynamic(int type) {
 		targetType = type;
 		Debug.Log("set target dynamic:" + type);
-		if (type == 1) {
+		if (type == LevelLoader.TARGET_TYPE_DYNAMIC) {
 			targetDynamicFrame.SetActiveRecursively(true);
 			targetDynamic.SetActiveRecursively(true);
 			targetStatic.SetActiveRecursively(false);
 			targetReward.SetActiveRecursively(false);
 			targetDynamicFrame.transform.position = transform.position;
-		} else if (type == 0) {
+		} else if (type == LevelLoader.TARGET_TYPE_STATIC) {
 			targetDynamicFrame.SetActiveRecursively(false);
 			targetDynamic.SetActiveRecursively(false);
 			targetReward.SetActiveRecursively(false);
@@ -92,17 +92,17 @@ public class TargetSetPosition : MonoBehaviour {
 			}
 			speedX = GameVar.dataLevel.targetMoveSpeedX;
 			targetPositionZ = GameVar.dataLevel.targetPosY;
-			if (GameVar.dataLevel.targetType == 0) {
+			if (GameVar.dataLevel.targetType == LevelLoader.TARGET_TYPE_STATIC) {
 				moveOffsetX = GameVar.dataLevel.targetPosX;
 				startX = 0;
 				// Static target
 				transform.position = new Vector3(GameVar.dataLevel.targetPosX, transform.position.y,targetPositionZ);
-				SetTargetDynamic(0);
+				SetTargetDynamic(LevelLoader.TARGET_TYPE_STATIC);
 			} else {
 				startX = GameVar.dataLevel.targetPosX;
 				moveOffsetX = 0;
 				transform.position = new Vector3(startX, transform.position.y,targetPositionZ);
-				SetTargetDynamic(1);
+				SetTargetDynamic(LevelLoader.TARGET_TYPE_DYNAMIC);
 			}
 		}
 	}

@@ -35,7 +35,7 @@ public class LevelBigManager : MonoBehaviour, OnItemClickerListener {
 		bgTexture[1] = (Texture2D) Resources.Load("bgpass", typeof(Texture2D));
 		
 		// Init the scene images.
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < Var.MAX_LEVEL_BIG_COUNT; i++) {
 			sceneTexture[i] = (Texture2D) Resources.Load("changjing" + (i + 1), typeof(Texture2D));
 		}
 		
@@ -74,7 +74,7 @@ public class LevelBigManager : MonoBehaviour, OnItemClickerListener {
 		Debug.Log("level big manager width: "  + itemWidth + "  " + parentWidget.height);
 		
 		int lastSmallStarCount = 0;
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < Var.MAX_LEVEL_BIG_COUNT; i++) {
 			LevelBigData data = new LevelBigData();
 			data.levelIndex = i+1;
 			
@@ -174,10 +174,10 @@ public class LevelBigManager : MonoBehaviour, OnItemClickerListener {
 			SymbolCup.enabled = false;
 			bg.mainTexture = bgTexture[1];
 			text.text = "" + data.starGet;
-			text.text += "/" + 75;
+			text.text += "/" + Var.LEVEL_STAR_TOTAL;
 			starShow.gameObject.active = true;
 			
-			if (data.passLevel == 30) {
+			if (data.passLevel == Var.MAX_LEVEL_SMALL_COUNT) {
 				// Pass all level small.
 				progressBg.enabled = false;
 				progressText.enabled = false;
@@ -187,7 +187,7 @@ public class LevelBigManager : MonoBehaviour, OnItemClickerListener {
 				progressText.enabled = true;
 				SymbolCup.enabled = false;
 	
-				progressText.text = data.passLevel + "/"+ 30;
+				progressText.text = data.passLevel + "/"+ Var.MAX_LEVEL_SMALL_COUNT;
 			}
 		}
 		

@@ -56,11 +56,11 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 		GameHelper.InitButtonClickListener(dialogWarning.transform.Find("panel/BtOK").gameObject, 4, this);
 		GameHelper.InitButtonClickListener(dialogWarning.transform.Find("panel/BtClose").gameObject, 5 , this);
 		
-		if (GameHelper.menuButtonClickId == 0) {
+		if (GameHelper.menuButtonClickId == GameHelper.PANEL_LEVEL) {
 			if (GameVar.levelBig >= 0) {
-				PushPanel(6, true);
+				PushPanel(GameHelper.PANEL_LEVEL_SMALL, true);
 			} else {
-				PushPanel(0, true);
+				PushPanel(GameHelper.PANEL_LEVEL, true);
 			}
 		} else {
 			PushPanel(GameHelper.menuButtonClickId, true);
@@ -89,7 +89,7 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 		}
 		if (top <= 0) {
 			top = 0;	
-			Application.LoadLevel(1);
+			Application.LoadLevel(GameHelper.SCENE_MENU);
 		}
 	}
 	
@@ -113,7 +113,7 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 	private void ShowPanel(int panel_id) {
 		bool defaultScene = true;
 		switch (panel_id) {
-		case 0:
+		case GameHelper.PANEL_LEVEL:
 			panelVS.gameObject.SetActiveRecursively(false);
 			panelShopUI.gameObject.SetActiveRecursively(false);
 			panelShop.SetActiveRecursively(false);
@@ -121,7 +121,7 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 			levelSmall.gameObject.SetActiveRecursively(false);
 			levelBig.gameObject.SetActiveRecursively(true);
 			break;
-		case 6:
+		case GameHelper.PANEL_LEVEL_SMALL:
 			panelVS.gameObject.SetActiveRecursively(false);
 			panelShopUI.gameObject.SetActiveRecursively(false);
 			panelShop.SetActiveRecursively(false);
@@ -130,7 +130,7 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 			defaultScene = false;
 			levelSmall.gameObject.SetActiveRecursively(true);
 			break;
-		case 1:
+		case GameHelper.PANEL_VS:
 			levelBig.gameObject.SetActiveRecursively(false);
 			levelSmall.gameObject.SetActiveRecursively(false);
 			panelShopUI.gameObject.SetActiveRecursively(false);
@@ -138,7 +138,7 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 			panelPurchase.gameObject.SetActiveRecursively(false);
 			panelVS.gameObject.SetActiveRecursively(true);
 			break;
-		case 2:
+		case GameHelper.PANEL_SHOP:
 			levelBig.gameObject.SetActiveRecursively(false);
 			levelSmall.gameObject.SetActiveRecursively(false);
 			panelVS.gameObject.SetActiveRecursively(false);
@@ -146,7 +146,7 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 			panelShop.SetActiveRecursively(true);
 			panelShopUI.gameObject.SetActiveRecursively(true);
 			break;
-		case 3:
+		case GameHelper.PANEL_PURCHASE:
 			levelBig.gameObject.SetActiveRecursively(false);
 			levelSmall.gameObject.SetActiveRecursively(false);
 			panelVS.gameObject.SetActiveRecursively(false);
@@ -154,11 +154,11 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 			panelShop.SetActiveRecursively(false);
 			panelPurchase.gameObject.SetActiveRecursively(true);
 			break;
-		case 5:
+		case GameHelper.PANEL_WARNING:
 			levelBig.gameObject.SetActiveRecursively(false);
 			levelSmall.gameObject.SetActiveRecursively(false);
 			dialogWarning.SetActiveRecursively(true);
-			if (warnType == 4) {
+			if (warnType == Var.WARN_UNLOCK_LEVEL) {
 				dialogWarningContent.text = "Do you want to speed " + Var.unlockCoins[GameVar.levelBig] + "* to unlock this scene right now?";
 			}
 			break;
@@ -197,10 +197,10 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 		GameVar.levelBig = level -1;
 		
 		if (data.locked) {
-			warnType = 4;
-			PushPanel(5, false);
+			warnType = Var.WARN_UNLOCK_LEVEL;
+			PushPanel(GameHelper.PANEL_WARNING, false);
 		} else {
-			PushPanel(6, false);
+			PushPanel(GameHelper.PANEL_LEVEL_SMALL, false);
 		}
 	}
 	
@@ -210,9 +210,9 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 		}
 		GameVar.levelSmall = level;
 		
-		Platform.FlurryLogEvent(100 + GameVar.levelBig * 30 + GameVar.levelSmall);
+		Platform.FlurryLogEvent(Var.EVENT_LEVEL_CLICK + GameVar.levelBig * Var.MAX_LEVEL_SMALL_COUNT + GameVar.levelSmall);
 		DataLevel data = LevelLoader.getLevel(GameVar.levelBig, GameVar.levelSmall);
-		if (data.mapType == 1) {
+		if (data.mapType == LevelLoader.MAP_TYPE_REWARD) {
 			GameVar.gameMode = GameMode.Reward;
 		} else {
 			GameVar.gameMode = GameMode.Single;
@@ -224,9 +224,9 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 		if (GameVar.levelBig != 0 || GameVar.levelSmall != 0) {
 			GameHelper.isTutorialShowed = true;
 		}
-		GameHelper.menuButtonClickId = 0;
-		GameHelper.NEXTSCENE = 3;
-		Application.LoadLevel(0);
+		GameHelper.menuButtonClickId = GameHelper.PANEL_LEVEL;
+		GameHelper.NEXTSCENE = GameHelper.SCENE_GAME;
+		Application.LoadLevel(GameHelper.SCENE_LOADING);
 	}
 	
 	public void OnButtonClick(int buttonId) {
@@ -238,7 +238,7 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 			ShowPurchasePanel(true);
 			break;
 		case 2:
-			PushPanel(2, false);
+			PushPanel(GameHelper.PANEL_SHOP, false);
 			break;
 		case 4:
 			if (GameVar.GetUserCoins() >= Var.unlockCoins[GameVar.levelBig]) {
@@ -256,7 +256,7 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 				if (top > 1) {
 					top--;
 				}
-				PushPanel(3, false);
+				PushPanel(GameHelper.PANEL_PURCHASE, false);
 			}
 			break;
 		case 5:
@@ -278,27 +278,27 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 			GameVar.levelBig = -1;
 			PopPanel();
 		} else if (panelVS.gameObject.active) {
-			Application.LoadLevel(1);
+			Application.LoadLevel(GameHelper.SCENE_MENU);
 		} else if (panelShop.active) {
 			ShopScene shopScene = panelShopUI.GetComponent<ShopScene>();
 			if (shopScene != null) {
 				if (shopScene.OnButtonBackClick()) {
 					return;
 				}
-				if (top > 1 || GameHelper.shopFrom != 3) {
+				if (top > 1 || GameHelper.shopFrom != GameHelper.SCENE_GAME) {
 					PopPanel();
 				} else {
 					if (GameVar.gameMode == GameMode.Vs) {
-						PushPanel(1, true);
+						PushPanel(GameHelper.PANEL_VS, true);
 					} else {
-						PushPanel(6, true);
+						PushPanel(GameHelper.PANEL_LEVEL_SMALL, true);
 					}
 				}
 			}
 		} else if (levelBig.gameObject.active) {
-			Application.LoadLevel(1);
+			Application.LoadLevel(GameHelper.SCENE_MENU);
 		} else {
-			PushPanel(0, true);
+			PushPanel(GameHelper.PANEL_LEVEL, true);
 		}
 	}
 	
@@ -308,7 +308,7 @@ public class LevelScene: MonoBehaviour, OnButtonClickListener {
 			if (soundManager != null) {
 				soundManager.PlaySound(SoundIds.SOUND_BUTTON);
 			}
-			PushPanel(3, false);
+			PushPanel(GameHelper.PANEL_PURCHASE, false);
 		} else if (!visible && panelPurchase.gameObject.active) {
 			// Hide
 			PopPanel();

@@ -13,7 +13,7 @@ public class LevelSmallManager : MonoBehaviour,OnItemClickerListener{
 		
 		int unlockCount = GameVar.GetLevelSmallUnlockCount(GameVar.levelBig);
 		
-		for(int i = 0; i < 30; i++){
+		for(int i = 0; i < Var.MAX_LEVEL_SMALL_COUNT; i++){
 			LevelSmallData item = new LevelSmallData();
 			item.levelIndex = i+1;
 			item.locked = i > unlockCount;
@@ -24,9 +24,9 @@ public class LevelSmallManager : MonoBehaviour,OnItemClickerListener{
 			DataLevel levelInfo = LevelLoader.getLevel(GameVar.levelBig ,i);
 			item.mapType = levelInfo.mapType;
 			
-			item.starCount = (item.locked || item.mapType != 0) ? -1 : GameVar.GetLevelSmallStarCount(GameVar.levelBig,i);
+			item.starCount = (item.locked || item.mapType != LevelLoader.MAP_TYPE_NORMAL) ? -1 : GameVar.GetLevelSmallStarCount(GameVar.levelBig,i);
 			int highestScore = GameVar.GetLevelHighestScore(GameVar.levelBig , i);
-			item.cupStatus = (item.locked || item.mapType!=0) ? 0 : ((highestScore>= levelInfo.scoreTargetMax) ? 1 : (highestScore==0)?0:2);
+			item.cupStatus = (item.locked || item.mapType!=LevelLoader.MAP_TYPE_NORMAL) ? 0 : ((highestScore>= levelInfo.scoreTargetMax) ? 1 : (highestScore==0)?0:2);
 			
 			if(highestScore == 0 && item.starCount == 0){
 				item.starCount = -1;
@@ -60,7 +60,7 @@ public class LevelSmallManager : MonoBehaviour,OnItemClickerListener{
 		
 		level.text = "" + item.levelIndex;
 		
-		if(item.starCount == -1 || item.mapType == 1){
+		if(item.starCount == -1 || item.mapType == LevelLoader.MAP_TYPE_REWARD){
 			itemTrans.Find("star1").gameObject.SetActiveRecursively(false);
 			itemTrans.Find("star2").gameObject.SetActiveRecursively(false);
 			itemTrans.Find("star3").gameObject.SetActiveRecursively(false);
@@ -107,7 +107,7 @@ public class LevelSmallManager : MonoBehaviour,OnItemClickerListener{
 		}
 		
 		
-		if(item.mapType == 1){
+		if(item.mapType == LevelLoader.MAP_TYPE_REWARD){
 			star.enabled = true;
 		}else{
 			star.enabled = false;

@@ -48,7 +48,7 @@ public class Platform : MonoBehaviour {
 		
 		for(int i = 0; i < coinargs.Length; i ++){
 			if(skuId.Equals(coinargs[i])){
-				FlurryLogEvent(3000+i);
+				FlurryLogEvent(Var.EVENT_PURCHASE+i);
 				
 				GameVar.init();
 				GameVar.SaveCoins(Var.coinCount[i]);

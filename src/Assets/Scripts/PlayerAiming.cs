@@ -627,7 +627,7 @@ public class PlayerAiming : MonoBehaviour
 
         float angleNormal = opponentTargetInterpolater.Get();
 
-        if (targetSetPosition.GetTargetType() == 1)
+        if (targetSetPosition.GetTargetType() == LevelLoader.TARGET_TYPE_DYNAMIC)
         {
             Vector3 targetAimPos = targetTransform.position + opponentAimTargetOriginal;
             CalculateVSTargetAngles(targetAimPos);
@@ -995,14 +995,14 @@ public class PlayerAiming : MonoBehaviour
         if (hasEquipStabilizer)
         {
             hasEquipStabilizer = false;
-            GameVar.SetEquipStatus(2, 2, 0);
+            GameVar.SetEquipStatus(2, Var.EQUIP_STABILITY_INDEX, 0);
             equipBowIndex = GameVar.GetBowEquipIndex();
             aimTargetSpeed = arrowAimSpeedRatio[equipBowIndex] * 10;
         }
         if (hasEquipNavigator)
         {
             hasEquipNavigator = false;
-            GameVar.SetEquipStatus(2, 1, 0);
+            GameVar.SetEquipStatus(2, Var.EQUIP_NAVIGATOR_INDEX, 0);
         }
         shoot_result.gameObject.active = true;
         shoot_result.transform.localPosition = aimPos;

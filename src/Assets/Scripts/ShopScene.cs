@@ -275,7 +275,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 			case 0:
 				if (GameVar.GetUserCoins() >= Var.bowPrices[indexBow])
 				{
-					Platform.FlurryLogEvent(3010+indexBow);
+					Platform.FlurryLogEvent(Var.EVNET_SHOP_BOW+indexBow);
 					GameVar.ShoppingBuy(0, indexBow, Var.bowPrices[indexBow]);
 					GameVar.SetShopEquip(0, indexBow);
 					ShowBow(indexBow);
@@ -288,7 +288,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 			case 1:
 				if (GameVar.GetUserCoins() >= Var.arrowPrices[indexArrow])
 				{
-					Platform.FlurryLogEvent(3020+indexArrow);
+					Platform.FlurryLogEvent(Var.EVNET_SHOP_ARROW+indexArrow);
 					GameVar.ShoppingBuy(1, indexArrow, Var.arrowPrices[indexArrow]);
 					GameVar.ShoppingBuy(1, indexArrow, 0);
 					ShowArrow(indexArrow);
@@ -309,7 +309,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 
 					if (GameVar.GetUserCoins() >= Var.partsPrices[indexParts])
 					{
-						Platform.FlurryLogEvent(3040+indexParts);
+						Platform.FlurryLogEvent(Var.EVENT_SHOP_PARTS+indexParts);
 						GameVar.ShoppingBuy(2, indexParts, Var.partsPrices[indexParts]);
 						GameVar.ShoppingBuy(2, indexParts, 0);
 						ShowParts(indexParts);
@@ -323,7 +323,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 			case 3:
 				if (GameVar.GetUserCoins() >= Var.characterPrices[indexCharacter])
 				{
-					Platform.FlurryLogEvent(3030+indexCharacter);
+					Platform.FlurryLogEvent(Var.EVENT_SHOP_CHARACTER+indexCharacter);
 					GameVar.ShoppingBuy(3, indexCharacter, Var.characterPrices[indexCharacter]);
 					GameVar.SetShopEquip(3, indexCharacter);
 					ShowCharacter(indexCharacter);

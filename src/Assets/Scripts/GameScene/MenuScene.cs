@@ -80,7 +80,7 @@ public class MenuScene : MonoBehaviour, OnButtonClickListener {
 		la.SetAnimationNames("shejianposs", "huxi");
 		
 		MusicManager.GetInstance().SetMusicOn(GameVar.GetMusicOn());
-		if(GameVar.GetOnSaleBuyCount() >= 1 || GameVar.GetTimeOnSaleLeft() < 0 || GameVar.GetBowsBuyStatus(2)) {
+		if(GameVar.GetOnSaleBuyCount() >= Var.MAX_ONSALE_BUY_COUNT || GameVar.GetTimeOnSaleLeft() < 0 || GameVar.GetBowsBuyStatus(Var.ONSALE_BOW_INDEX)) {
 			ShowButtonOnSale(false);
 		} else {
 			ShowButtonOnSale(true);
@@ -196,11 +196,11 @@ public class MenuScene : MonoBehaviour, OnButtonClickListener {
 			GameHelper.menuButtonClickId = BUTTON_PLAY;
 			GameVar.levelBig = -1;
 			GameVar.levelSmall = -1;
-			Application.LoadLevel(2);
+			Application.LoadLevel(GameHelper.SCENE_LEVEL);
 			break;
 		case BUTTON_VS:
 			GameHelper.menuButtonClickId = BUTTON_VS;
-			Application.LoadLevel(2);
+			Application.LoadLevel(GameHelper.SCENE_LEVEL);
 			break;
 		case BUTTON_MOREGAMES:
 			Platform.ShowMoreGames();
@@ -223,26 +223,26 @@ public class MenuScene : MonoBehaviour, OnButtonClickListener {
 			ShowPanel(PANEL_ONSALE, true); 
 			break;
 		case BUTTON_RATE:
-			Platform.FlurryLogEvent(50);
+			Platform.FlurryLogEvent(Var.EVENT_BUTTON_RATE);
 			Platform.Rating();
 			break;
 		case BUTTON_SHOP:
-			GameHelper.shopFrom = 1;
-			GameHelper.menuButtonClickId = 2;
+			GameHelper.shopFrom = GameHelper.SCENE_MENU;
+			GameHelper.menuButtonClickId = GameHelper.PANEL_SHOP;
 			GameHelper.shopButtonId = 0;
-			GameHelper.NEXTSCENE = 2;
-			Application.LoadLevel(0);
+			GameHelper.NEXTSCENE = GameHelper.SCENE_LEVEL;
+			Application.LoadLevel(GameHelper.SCENE_LOADING);
 			break;
 		case BUTTON_HELP:
-			Platform.FlurryLogEvent(51);
+			Platform.FlurryLogEvent(Var.EVENT_BUTTON_HELP);
 			Platform.HideFeatureView();
 			GameVar.gameMode = GameMode.Single;
 			GameVar.levelBig = 0;
 			GameVar.levelSmall = 0;
 			GameHelper.isTutorialShowed = false;
 			GameHelper.isTutorialFromHelpButton = true;
-			GameHelper.NEXTSCENE = 3;
-			Application.LoadLevel(0);
+			GameHelper.NEXTSCENE = GameHelper.SCENE_GAME;
+			Application.LoadLevel(GameHelper.SCENE_LOADING);
 			break;
 		}
 	}

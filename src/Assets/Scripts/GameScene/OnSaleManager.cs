@@ -16,7 +16,7 @@ public class OnSaleManager : MonoBehaviour, OnButtonClickListener {
 		GameHelper.InitButtonClickListener(buttonBuy, 1, this);
 		GameHelper.InitButtonClickListener(buttonEquip, 2, this);	
 		
-		coinCount = (Var.bowPrices[2] / 2);
+		coinCount = Var.bowPrices[Var.ONSALE_BOW_INDEX] / 2;
 		textCoinCost.text = string.Empty + coinCount;
 	}
 	
@@ -43,30 +43,30 @@ public class OnSaleManager : MonoBehaviour, OnButtonClickListener {
 				Show(false);
 				menuScene.ShowPanel(MenuScene.PANEL_PURCHASE, true);
 			} else {
-				GameVar.ShoppingBuy(0, 2, coinCount);
-				GameVar.SetShopEquip(0, 2);
+				GameVar.ShoppingBuy(0, Var.ONSALE_BOW_INDEX, coinCount);
+				GameVar.SetShopEquip(0, Var.ONSALE_BOW_INDEX);
 				GameVar.SetEquipStatus(1, 4, 1);
-				if(GameVar.GetPartsStatus(0) < 1)
-					GameVar.SetEquipStatus(2, 0, 1);
-				GameVar.SetEquipStatus(2, 1, 1);
-				GameVar.SetEquipStatus(2, 2, 1);
+				if(GameVar.GetPartsStatus(Var.EQUIP_ARROW_PACKAGE_INDEX) < 1)
+					GameVar.SetEquipStatus(2, Var.EQUIP_ARROW_PACKAGE_INDEX, 1);
+				GameVar.SetEquipStatus(2, Var.EQUIP_NAVIGATOR_INDEX, 1);
+				GameVar.SetEquipStatus(2, Var.EQUIP_STABILITY_INDEX, 1);
 				
 				GameVar.SetOnSaleBuyCount(GameVar.GetOnSaleBuyCount() + 1);
 				ButtonEquipStatus();
 				menuScene.ShowButtonOnSale(false);
 			}
 		} else if(buttonId == 2) {
-			GameVar.SetShopEquip(0, 2);
+			GameVar.SetShopEquip(0, Var.ONSALE_BOW_INDEX);
 			ButtonEquipStatus();
 		}
 	}
 	
 	private void ButtonEquipStatus() {
-		Debug.Log("========= " + GameVar.GetBowsBuyStatus(2));
-		if(GameVar.GetBowsBuyStatus(2)) {
+		Debug.Log("========= " + GameVar.GetBowsBuyStatus(Var.ONSALE_BOW_INDEX));
+		if(GameVar.GetBowsBuyStatus(Var.ONSALE_BOW_INDEX)) {
 			buttonEquip.SetActiveRecursively(true);
 			buttonBuy.SetActiveRecursively(false);
-			if(GameVar.GetBowEquipIndex() == 2) {
+			if(GameVar.GetBowEquipIndex() == Var.ONSALE_BOW_INDEX) {
 				buttonEquip.GetComponent<UISprite>().spriteName = "btshopequipx";
 				buttonEquip.GetComponent<UIButton>().normalSprite = "btshopequipx";
 				buttonEquip.GetComponent<UIButton>().isEnabled = false;

@@ -57,8 +57,8 @@ public class VSScene : MonoBehaviour, OnButtonClickListener {
 			}
 			
 			GameVar.gameMode = GameMode.Vs;
-			GameHelper.NEXTSCENE = 3;
-			Application.LoadLevel(0);
+			GameHelper.NEXTSCENE = GameHelper.SCENE_GAME;
+			Application.LoadLevel(GameHelper.SCENE_LOADING);
 			break;
 		case 1:
 			if(soundManager != null) {

@@ -12,20 +12,20 @@ public class LevelLoader
 	public const int TARGET_TYPE_DYNAMIC = 1;
 
 	static bool levelLoaded = false;
-	static DataLevel[,] datas = new DataLevel[4, 30];
-	static DataLevel[] challengeLevel = new DataLevel[5];
+	static DataLevel[,] datas = new DataLevel[Var.MAX_LEVEL_BIG_COUNT, Var.MAX_LEVEL_SMALL_COUNT];
+	static DataLevel[] challengeLevel = new DataLevel[Var.MAX_VS_LEVEL_COUNT];
 
-	public static float[,] VsMin = new float[5, 7];
-	public static float[,] VsMax = new float[5, 7];
+	public static float[,] VsMin = new float[Var.MAX_VS_LEVEL_COUNT, 7];
+	public static float[,] VsMax = new float[Var.MAX_VS_LEVEL_COUNT, 7];
 	
 	public static DataLevel getLevel(int levelBig, int levelSmall)
 	{
 		Debug.Log("get level levelBig:" + levelBig + " levelSmall:" + levelSmall);
-		if (levelBig < 0 || levelBig >= 4)
+		if (levelBig < 0 || levelBig >= Var.MAX_LEVEL_BIG_COUNT)
 		{
 			levelBig = 0;
 		}
-		if (levelSmall < 0 || levelSmall >= 30)
+		if (levelSmall < 0 || levelSmall >= Var.MAX_LEVEL_SMALL_COUNT)
 		{
 			levelSmall = 0;
 		}
@@ -36,7 +36,7 @@ public class LevelLoader
 	public static DataLevel GetChallengeLevel(int oppoIndex)
 	{
 		Debug.Log("get challenge level:  " + oppoIndex);
-		if (oppoIndex < 0 || oppoIndex >= 5)
+		if (oppoIndex < 0 || oppoIndex >= Var.MAX_VS_LEVEL_COUNT)
 		{
 			return challengeLevel[0];
 		}
@@ -151,8 +151,8 @@ public class LevelLoader
 		{
 			svb[i] = sv1b[i].Split(',');
 			int levelTotal = int.Parse(svb[i][0]) - 1;
-			int levelBig = levelTotal / 30;
-			int levelSmall = levelTotal % 30;
+			int levelBig = levelTotal / Var.MAX_LEVEL_SMALL_COUNT;
+			int levelSmall = levelTotal % Var.MAX_LEVEL_SMALL_COUNT;
 			
 			
 			datas[levelBig,levelSmall] = new DataLevel();
@@ -173,7 +173,7 @@ public class LevelLoader
 			datas[levelBig,levelSmall].arrowCountMax = int.Parse(svb[i][15]);
 			datas[levelBig,levelSmall].scoreTargetMax = int.Parse(svb[i][16]);
 
-			if (datas[levelBig,levelSmall].mapType != 1)
+			if (datas[levelBig,levelSmall].mapType != MAP_TYPE_REWARD)
 			{
 				int count = 0;
 				if (datas[levelBig,levelSmall].target9Count > 0)
