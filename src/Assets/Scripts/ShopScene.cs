@@ -206,7 +206,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 		{
 			switch (shopStatus)
 			{
-			case 0:
+			case Var.BUTTON_BOW:
 				if (soundManager != null)
 				{
 					soundManager.PlaySound(SoundIds.SOUND_EQUIP);
@@ -214,7 +214,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 				GameVar.SetShopEquip(0, indexBow);
 				ShowBow(indexBow);
 				break;
-			case 1:
+			case Var.BUTTON_ARROW:
 				if (soundManager != null)
 				{
 					soundManager.PlaySound(SoundIds.SOUND_EQUIP);
@@ -222,7 +222,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 				GameVar.ShoppingBuy(1, indexArrow, 0);
 				ShowArrow(indexArrow);
 				break;
-			case 2:
+			case Var.BUTTON_PART:
 				int level = GameVar.GetPartsStatus(indexParts);
 
 				if (indexParts == 0)
@@ -252,7 +252,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 				}
 
 				break;
-			case 3:
+			case Var.BUTTON_CHARACTER:
 				if (soundManager != null)
 				{
 					soundManager.PlaySound(SoundIds.SOUND_EQUIP);
@@ -272,7 +272,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 			}
 			switch (shopStatus)
 			{
-			case 0:
+			case Var.BUTTON_BOW:
 				if (GameVar.GetUserCoins() >= Var.bowPrices[indexBow])
 				{
 					Platform.FlurryLogEvent(Var.EVNET_SHOP_BOW+indexBow);
@@ -285,7 +285,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 					levelScene.ShowPurchasePanel(true);
 				}
 				break;
-			case 1:
+			case Var.BUTTON_ARROW:
 				if (GameVar.GetUserCoins() >= Var.arrowPrices[indexArrow])
 				{
 					Platform.FlurryLogEvent(Var.EVNET_SHOP_ARROW+indexArrow);
@@ -298,7 +298,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 					levelScene.ShowPurchasePanel(true);
 				}
 				break;
-			case 2:
+			case Var.BUTTON_PART:
 				if (indexParts == 0)
 				{
 					textUpgradeCoin.text = "Do you want to cost " + Var.arrowPackagePrices[1] + " * to buy the quiver?";
@@ -320,7 +320,7 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 					}
 				}
 				break;
-			case 3:
+			case Var.BUTTON_CHARACTER:
 				if (GameVar.GetUserCoins() >= Var.characterPrices[indexCharacter])
 				{
 					Platform.FlurryLogEvent(Var.EVENT_SHOP_CHARACTER+indexCharacter);
@@ -350,8 +350,8 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 				indexBow++;
 			
 			if (indexBow < 0)
-				indexBow =4;
-			else if (indexBow >= 5)
+				indexBow = Var.MAX_BOWTYPE_COUNT - 1;
+			else if (indexBow >= Var.MAX_BOWTYPE_COUNT)
 				indexBow = 0;
 			
 			ShowBow(indexBow);
@@ -372,8 +372,8 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 				indexArrow++;
 			
 			if (indexArrow < 0)
-				indexArrow =4;
-			else if (indexArrow >= 5)
+				indexArrow = Var.MAX_ARROWTYPE_COUNT - 1;
+			else if (indexArrow >= Var.MAX_ARROWTYPE_COUNT)
 				indexArrow = 0;
 			
 			ShowArrow(indexArrow);
@@ -393,8 +393,8 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 				indexParts++;
 			
 			if (indexParts < 0)
-				indexParts =5;
-			else if (indexParts >= 6)
+				indexParts = Var.MAX_PARTS_COUNT - 1;
+			else if (indexParts >= Var.MAX_PARTS_COUNT)
 				indexParts = 0;
 			
 			ShowParts(indexParts);
@@ -415,8 +415,8 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 				indexCharacter++;
 			
 			if (indexCharacter < 0)
-				indexCharacter =1;
-			else if (indexCharacter >= 2)
+				indexCharacter = Var.MAX_CHARACTER_COUNT - 1;
+			else if (indexCharacter >= Var.MAX_CHARACTER_COUNT)
 				indexCharacter = 0;
 			
 			ShowCharacter(indexCharacter);
@@ -485,25 +485,25 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 		shopCharacterChanger.gameObject.SetActiveRecursively(false);
 		switch(panelIndex)
 		{
-		case 0:
+		case Var.BUTTON_BOW:
 			particleGameObject.SetActiveRecursively(true);
 
 			uiBowContrainer.gameObject.SetActiveRecursively(true);
 			shopBowChanger.gameObject.SetActiveRecursively(true);
 			ShowBow(indexBow);
 			break;
-		case 1:
+		case Var.BUTTON_ARROW:
 			particleGameObject.SetActiveRecursively(true);
 			uiArrowContainer.gameObject.SetActiveRecursively(true);
 			shopArrowChanger.gameObject.SetActiveRecursively(true);
 			ShowArrow(indexArrow);
 			break;
-		case 2:
+		case Var.BUTTON_PART:
 			particleGameObject.SetActiveRecursively(false);
 			uiPartContainer.gameObject.SetActiveRecursively(true);
 			ShowParts(indexParts);
 			break;
-		case 3:
+		case Var.BUTTON_CHARACTER:
 			particleGameObject.SetActiveRecursively(false);
 			uiCharacterContainer.gameObject.SetActiveRecursively(true);
 			shopCharacterChanger.gameObject.SetActiveRecursively(true);
@@ -547,16 +547,16 @@ public class ShopScene : MonoBehaviour, OnButtonClickListener
 		
 		switch (shopStatus)
 		{
-		case 0:
+		case Var.BUTTON_BOW:
 			info = Var.bowDesp[indexBow];
 			break;
-		case 1:
+		case Var.BUTTON_ARROW:
 			info = Var.arrowDesp[indexArrow];
 			break;
-		case 2:
+		case Var.BUTTON_PART:
 			info = Var.partDesp[indexParts];
 			break;
-		case 3:
+		case Var.BUTTON_CHARACTER:
 			info = Var.characterDesp[indexCharacter];
 			break;
 		}
