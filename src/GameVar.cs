@@ -34,7 +34,7 @@ public class GameVar {
 	public static float airSpeed = 0;
 	
 	public static long GetTimeOnSaleLeft() {
-		return (timeOnSale -  System.DateTime.Now.Ticks)/TimeSpan.TicksPerSecond;
+		return (timeOnSale -  System.DateTime.Now.Ticks)/10000000;
 	}
 	
 	public static bool GetVSStatus(int index) {
@@ -53,14 +53,14 @@ public class GameVar {
 		initiliazed = true;
 		isFirstOpen = PlayerPrefs.GetInt("firstOpen", 1) == 1;
 		if (isFirstOpen) {
-			timeOnSale = System.DateTime.Now.Ticks + 2*DAY;
+			timeOnSale = System.DateTime.Now.Ticks + 2L*24*3600*1000*10000;
 			PlayerPrefs.SetString("timeOnSale", timeOnSale.ToString());
 			PlayerPrefs.SetInt("firstOpen", 0);
 		} else {
 			try {
 				timeOnSale = long.Parse(PlayerPrefs.GetString("timeOnSale"));
 			} catch (System.Exception) {
-				timeOnSale = System.DateTime.Now.Ticks + 2*DAY; 
+				timeOnSale = System.DateTime.Now.Ticks + 2L*24*3600*1000*10000; 
 				PlayerPrefs.SetString("timeOnSale", timeOnSale.ToString());
 			}
 		}

@@ -48,7 +48,7 @@ public class Platform : MonoBehaviour {
 		
 		for(int i = 0; i < coinargs.Length; i ++){
 			if(skuId.Equals(coinargs[i])){
-				FlurryLogEvent(Var.EVENT_PURCHASE+i);
+				FlurryLogEvent(3000+i);
 				
 				GameVar.init();
 				GameVar.SaveCoins(Var.coinCount[i]);

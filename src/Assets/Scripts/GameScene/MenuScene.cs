@@ -80,7 +80,7 @@ public class MenuScene : MonoBehaviour, OnButtonClickListener {
 		la.SetAnimationNames("shejianposs", "huxi");
 		
 		MusicManager.GetInstance().SetMusicOn(GameVar.GetMusicOn());
-		if(GameVar.GetOnSaleBuyCount() >= Var.MAX_ONSALE_BUY_COUNT || GameVar.GetTimeOnSaleLeft() < 0 || GameVar.GetBowsBuyStatus(Var.ONSALE_BOW_INDEX)) {
+		if(GameVar.GetOnSaleBuyCount() >= 1 || GameVar.GetTimeOnSaleLeft() < 0 || GameVar.GetBowsBuyStatus(2)) {
 			ShowButtonOnSale(false);
 		} else {
 			ShowButtonOnSale(true);

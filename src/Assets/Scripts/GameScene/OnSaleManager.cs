@@ -16,7 +16,7 @@ public class OnSaleManager : MonoBehaviour, OnButtonClickListener {
 		GameHelper.InitButtonClickListener(buttonBuy, 1, this);
 		GameHelper.InitButtonClickListener(buttonEquip, 2, this);	
 		
-		coinCount = Var.bowPrices[Var.ONSALE_BOW_INDEX] / 2;
+		coinCount = (Var.bowPrices[2] / 2);
 		textCoinCost.text = string.Empty + coinCount;
 	}
 	
